@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.SampleScene
+{
+    [RequireComponent(typeof(Text))]
+    public class Language : MonoBehaviour
+    {
+        public static bool IsChinese()
+        {
+            // A missing key reads as 6, so a fresh install reports Chinese here.
+            return PlayerPrefs.GetInt("language", 6) == 6;
+        }
+
+        /// <summary>
+        /// The English text is the key. Each list holds one translation per entry in LanguageList,
+        /// in the same order.
+        /// </summary>
+        public static Dictionary<string, List<string>> LanguageDictionary = new Dictionary<string, List<string>>
+        {
+            {"Weapon clips for all soldiers have been expanded to increase firing time", new List<string> {"所有士兵武器弹夹扩容，增加开火时间"}},
+            {"Number of shots", new List<string> {"弹夹数量"}},
+            {"About", new List<string> {"玩法说明"}},
+            {"Start", new List<string> {"开始游戏"}},
+            {"Upgrade", new List<string> {"士兵升级"}},
+            {"Props", new List<string> {"商店道具"}},
+            {"Not limit bullet in a short time", new List<string> {"短时间内无限子弹"}},
+            {"Add a soldier", new List<string> {"快速增加一个士兵"}},
+            {"Buy", new List<string> {"购买"}},
+            {"Count", new List<string> {"数量"}},
+            {"Free", new List<string> {"免费"}},
+
+            {"Name", new List<string> {"名字"}},
+            {"Skill", new List<string> {"技能"}},
+            {"Level", new List<string> {"升级"}},
+            {"Lock", new List<string> {"解锁条件"}},
+
+            {"Killed 240 zombies", new List<string> {"击杀240只僵尸"}},
+            {"Killed 480 zombies", new List<string> {"击杀480只僵尸"}},
+            {"Killed 800 zombies", new List<string> {"击杀800只僵尸"}},
+            {"Killed 1600 zombies", new List<string> {"击杀1600只僵尸"}},
+
+            {"Ranger", new List<string> {"突击兵"}},
+            {"Lightning", new List<string> {"闪电兵"}},
+            {"Shotgun", new List<string> {"散弹兵"}},
+            {"Crack", new List<string> {"神枪手"}},
+            {"Commander", new List<string> {"指挥官"}},
+
+            {"snap shot", new List<string> {"快速射击"}},
+            {"bullet ejection", new List<string> {"子弹弹射"}},
+            {"Shotgun shot", new List<string> {"散弹射击"}},
+            {"dartle", new List<string> {"神枪连射"}},
+            {"Missile tracking", new List<string> {"导弹跟踪"}},
+
+            {"Resume", new List<string> {"继续游戏"}},
+            {"Restart", new List<string> {"重新开始"}},
+            {"Menu", new List<string> {"主界面"}},
+
+            {"Distance", new List<string> {"当前距离"}},
+            {"MaxDistance", new List<string> {"最远距离"}},
+            {"Warning: bullets fired in succession are quickly lightening", new List<string> {"友情提示：连续射击子弹会被快速打光"}},
+
+            {"You lose", new List<string> {"您的帮派被灭了"}},
+            {"Touch move shoot", new List<string> {"点击移动射击"}},
+
+            {"Bullet Infinite", new List<string> {"无限子弹"}},
+            {"Volume On", new List<string> {"打开声音"}},
+            {"Volume Off", new List<string> {"关闭声音"}},
+
+            {"The solider is full", new List<string> {"队伍人数已满"}}
+        };
+
+        /// <summary>
+        /// A language's index here picks its translation from every dictionary list, so adding a
+        /// language means appending here and to every list.
+        /// </summary>
+        public static List<int> LanguageList = new List<int>
+        {
+            (int) SystemLanguage.Chinese
+        };
+
+        /// <summary>
+        /// Holds OnTextUpdate of every enabled Language component, so one switch refreshes all
+        /// visible texts.
+        /// </summary>
+        private static readonly List<Action> CallbackList = new List<Action>();
+
+        /// <summary>
+        /// True: the text must equal a key, ignoring case. False: a key or translation found inside
+        /// the text is replaced in place.
+        /// </summary>
+        public bool AllMatch;
+
+        /// <summary>
+        /// Case-insensitive search for str inside key. begin and end give the span, e.g. key "Buy
+        /// 3" and str "Buy" give 0 and 3.
+        /// </summary>
+        public static bool Compare(string key, string str, out int begin, out int end)
+        {
+            if (key.Contains(str, StringComparison.InvariantCultureIgnoreCase))
+            {
+                begin = key.IndexOf(str, StringComparison.InvariantCultureIgnoreCase);
+                end = begin + str.Length;
+                return true;
+            }
+            begin = -1;
+            end = -1;
+            return false;
+        }
+
+        public static bool FindLanguage(string key, bool allMatch, out List<string> languageList, out string english, out int begin, out int end)
+        {
+            // The first hit in dictionary order wins, e.g. text "Shotgun shot" matches "Shotgun"
+            // (0 to 7) before "Shotgun shot".
+            foreach (var Language in LanguageDictionary)
+            {
+                english = Language.Key;
+                languageList = Language.Value;
+                if (allMatch)
+                {
+                    begin = -1;
+                    end = -1;
+                    if (key.Equals(english, StringComparison.InvariantCultureIgnoreCase))
+                        return true;
+                }
+                else
+                {
+                    if (Compare(key, english, out begin, out end))
+                        return true;
+
+                    // Translations are matched too, so text already in Chinese can be turned back
+                    // to English.
+                    foreach (var s in languageList)
+                    {
+                        if (Compare(key, s, out begin, out end))
+                            return true;
+                    }
+                }
+            }
+            languageList = null;
+            english = null;
+            begin = -1;
+            end = -1;
+            return false;
+        }
+
+        public static string GetStr(string key, bool allMatch = false)
+        {
+            List<string> languageList;
+            string english;
+            int index, index2;
+            // Text with no known key is returned unchanged.
+            if (FindLanguage(key, allMatch, out languageList, out english, out index, out index2) == false) return key;
+
+            var language = PlayerPrefs.GetInt("language");
+            // 0 means unset and falls back to the device language.
+            if (language == 0) language = (int) Application.systemLanguage;
+            string str;
+            if (language == (int) SystemLanguage.English)
+            {
+                // begin -1 means a whole-text match, so the whole text is replaced.
+                if (index == -1) return english;
+                str = key.Substring(0, index) + english + key.Substring(index2);
+            }
+            else
+            {
+                // A non-English language missing from LanguageList leaves the text as it is.
+                var m = LanguageList.IndexOf(language);
+                if (m == -1 || m > languageList.Count) return key;
+                if (index == -1) return languageList[m];
+                str = key.Substring(0, index) + languageList[m] + key.Substring(index2);
+            }
+            return str;
+        }
+
+        /// <summary>
+        /// Static form of ChangeLanguage for callers without an instance.
+        /// </summary>
+        public static void ChangeLanguage2(int language)
+        {
+            PlayerPrefs.SetInt("language", language);
+            foreach (var action in CallbackList)
+                action();
+        }
+
+        /// <summary>
+        /// Instance method so UI events can call it. It stores the choice and refreshes every
+        /// registered text.
+        /// </summary>
+        public void ChangeLanguage(int language)
+        {
+            Debug.Log("change language " + language);
+            PlayerPrefs.SetInt("language", language);
+            foreach (var action in CallbackList)
+                action();
+        }
+
+        #region life cycle
+
+        public void Awake()
+        {
+            OnTextUpdate();
+        }
+
+        public void OnEnable()
+        {
+            CallbackList.Add(OnTextUpdate);
+            OnTextUpdate();
+        }
+
+        public void OnDisable()
+        {
+            CallbackList.Remove(OnTextUpdate);
+        }
+
+        public void OnTextUpdate()
+        {
+            var text = GetComponent<Text>();
+            var str = GetStr(text.text, AllMatch);
+            // The translated text becomes the next source, so later switches start from whatever
+            // language is showing.
+            if (text.text != str) text.text = str;
+        }
+
+        #endregion
+    }
+}
