@@ -56,6 +56,7 @@ namespace Assets.SampleScene
             // SDKs are initialised once.
             if (Inst != null) return;
             Inst = this;
+            Application.logMessageReceived += HandleLog;
             DontDestroyOnLoad(this);
             // Overrides the inspector value: a counted ShowAd call shows an interstitial only
             // every third time.

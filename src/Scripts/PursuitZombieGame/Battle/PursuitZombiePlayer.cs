@@ -110,9 +110,8 @@ namespace Assets.Scripts.PursuitZombieGame.Battle
 						break;
 					}
 				}
-				// The int upper bound is exclusive, so avatar maxIdx is never picked here; maxIdx
-				// 0 gives 0.
-				index = UnityEngine.Random.Range(0, maxIdx);
+				// The int upper bound is exclusive, so maxIdx + 1 lets avatar maxIdx be picked too.
+				index = UnityEngine.Random.Range(0, maxIdx + 1);
 				Debug.Log("CreateSoldier" + index);
 			}
 
