@@ -117,14 +117,6 @@ namespace UnityEngine
             copy.Awoken = copy.Live = copy.Started = false;
             return copy;
         }
-
-        internal override void Kill()
-        {
-            Destroyed = true;
-            if (Live) Send("OnDisable");
-            Live = false;
-            gameObject.Components.Remove(this);
-        }
     }
 
     public class Behaviour : Component
