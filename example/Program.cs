@@ -68,7 +68,7 @@ namespace Example
             Child("Camera", player, new Vector3(0, 10, 0)).AddComponent<Camera>();
             scene.Player = player.AddComponent<PursuitZombiePlayer>();
 
-            // Civilians ahead on the road, slower than the player.
+            // Civilians ahead on the road, walking toward the player.
             for (var i = 0; i < 3; i++)
             {
                 var civilian = Child("people" + i, null, new Vector3(0, 0, 2.5f + 1.5f * i));

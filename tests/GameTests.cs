@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Common;
@@ -131,6 +132,9 @@ namespace Tests
             var scene = NewScene(250);
             Engine.Frame();
             Assert.All(scene.Civilians, c => Assert.Equal(-1, (c.transform.rotation * Vector3.forward).z, 3));
+            var z = scene.Civilians[0].transform.position.z;
+            Engine.Frame();
+            Assert.True(scene.Civilians[0].transform.position.z < z);
             scene.Civilians[2].Hit();
             Engine.Frame();
             Assert.True(scene.Civilians[2] == null);
@@ -171,6 +175,13 @@ namespace Tests
             var scene = NewScene();
             Assert.StartsWith("How to play", scene.About.text);
 
+            // A fresh install on an English device.
+            PlayerPrefs.DeleteAll();
+            CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo("en-US");
+            scene.About.gameObject.SetActive(false);
+            scene.About.gameObject.SetActive(true);
+            Assert.StartsWith("How to play", scene.About.text);
+
             PlayerPrefs.SetInt("language", (int) SystemLanguage.Chinese);
             scene.About.gameObject.SetActive(false);
             scene.About.gameObject.SetActive(true);
@@ -191,6 +202,7 @@ namespace Tests
             Assert.Equal("开始游戏", Language.GetStr("start", true));
             Assert.Equal("Buy 3", Language.GetStr("Buy 3", true));
             Assert.Equal("购买 3", Language.GetStr("Buy 3"));
+            Assert.Equal("重新开始", Language.GetStr("Restart"));
 
             scene.Language.ChangeLanguage((int) SystemLanguage.Chinese);
             Assert.Equal("开始游戏", scene.StartText.text);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,8 +11,8 @@ namespace Assets.SampleScene
     {
         public static bool IsChinese()
         {
-            // A missing key reads as 6, so a fresh install reports Chinese here.
-            return PlayerPrefs.GetInt("language", 6) == 6;
+            // A missing key falls back to the device language, as in GetStr.
+            return PlayerPrefs.GetInt("language", (int) Application.systemLanguage) == 6;
         }
 
         /// <summary>
@@ -112,9 +113,9 @@ namespace Assets.SampleScene
 
         public static bool FindLanguage(string key, bool allMatch, out List<string> languageList, out string english, out int begin, out int end)
         {
-            // The first hit in dictionary order wins, e.g. text "Shotgun shot" matches "Shotgun"
-            // (0 to 7) before "Shotgun shot".
-            foreach (var Language in LanguageDictionary)
+            // Longer keys are tried first, e.g. text "Shotgun shot" matches "Shotgun shot" and not
+            // "Shotgun" (0 to 7).
+            foreach (var Language in LanguageDictionary.OrderByDescending(l => l.Key.Length))
             {
                 english = Language.Key;
                 languageList = Language.Value;

@@ -33,7 +33,7 @@ namespace Assets.Scripts.PursuitZombieGame.Battle.People
 			}
 			
 			// Without a player the last heading is kept.
-			transform.Translate(Vector3.forward * Time.deltaTime * Speed, Space.World);
+			transform.Translate(Vector3.forward * Time.deltaTime * Speed, Space.Self);
 		}
 
 		public void Hit()

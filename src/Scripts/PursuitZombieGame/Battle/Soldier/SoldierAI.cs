@@ -94,7 +94,7 @@ namespace Assets.Scripts.PursuitZombieGame.Battle.Soldier
 				if (FireProgress.Inst.BulletCount < 1)
 					return;
 				// only one-third soldiers comsume bullet
-				if (transform.GetSiblingIndex() % 3 == 0)
+				if (prefab != null && ShootPosition != null && transform.GetSiblingIndex() % 3 == 0)
 					FireProgress.Inst.DecBulletCount();
 			}
 
