@@ -12,7 +12,7 @@ namespace Assets.SampleScene
         public static bool IsChinese()
         {
             // A missing key falls back to the device language, as in GetStr.
-            return PlayerPrefs.GetInt("language", (int) Application.systemLanguage) == 6;
+            return PlayerPrefs.GetInt("language", (int) Application.systemLanguage) == (int) SystemLanguage.Chinese;
         }
 
         /// <summary>
@@ -95,14 +95,14 @@ namespace Assets.SampleScene
         public bool AllMatch;
 
         /// <summary>
-        /// Case-insensitive search for str inside key. begin and end give the span, e.g. key "Buy
+        /// Case-insensitive search for str inside text. begin and end give the span, e.g. text "Buy
         /// 3" and str "Buy" give 0 and 3.
         /// </summary>
-        public static bool Compare(string key, string str, out int begin, out int end)
+        public static bool Compare(string text, string str, out int begin, out int end)
         {
-            if (key.Contains(str, StringComparison.InvariantCultureIgnoreCase))
+            if (text.Contains(str, StringComparison.InvariantCultureIgnoreCase))
             {
-                begin = key.IndexOf(str, StringComparison.InvariantCultureIgnoreCase);
+                begin = text.IndexOf(str, StringComparison.InvariantCultureIgnoreCase);
                 end = begin + str.Length;
                 return true;
             }
@@ -111,49 +111,49 @@ namespace Assets.SampleScene
             return false;
         }
 
-        public static bool FindLanguage(string key, bool allMatch, out List<string> languageList, out string english, out int begin, out int end)
+        public static bool FindLanguage(string text, bool allMatch, out List<string> translations, out string english, out int begin, out int end)
         {
             // Longer keys are tried first, e.g. text "Shotgun shot" matches "Shotgun shot" and not
             // "Shotgun" (0 to 7).
-            foreach (var Language in LanguageDictionary.OrderByDescending(l => l.Key.Length))
+            foreach (var entry in LanguageDictionary.OrderByDescending(l => l.Key.Length))
             {
-                english = Language.Key;
-                languageList = Language.Value;
+                english = entry.Key;
+                translations = entry.Value;
                 if (allMatch)
                 {
                     begin = -1;
                     end = -1;
-                    if (key.Equals(english, StringComparison.InvariantCultureIgnoreCase))
+                    if (text.Equals(english, StringComparison.InvariantCultureIgnoreCase))
                         return true;
                 }
                 else
                 {
-                    if (Compare(key, english, out begin, out end))
+                    if (Compare(text, english, out begin, out end))
                         return true;
 
                     // Translations are matched too, so text already in Chinese can be turned back
                     // to English.
-                    foreach (var s in languageList)
+                    foreach (var s in translations)
                     {
-                        if (Compare(key, s, out begin, out end))
+                        if (Compare(text, s, out begin, out end))
                             return true;
                     }
                 }
             }
-            languageList = null;
+            translations = null;
             english = null;
             begin = -1;
             end = -1;
             return false;
         }
 
-        public static string GetStr(string key, bool allMatch = false)
+        public static string GetStr(string text, bool allMatch = false)
         {
-            List<string> languageList;
+            List<string> translations;
             string english;
-            int index, index2;
+            int begin, end;
             // Text with no known key is returned unchanged.
-            if (FindLanguage(key, allMatch, out languageList, out english, out index, out index2) == false) return key;
+            if (FindLanguage(text, allMatch, out translations, out english, out begin, out end) == false) return text;
 
             var language = PlayerPrefs.GetInt("language");
             // 0 means unset and falls back to the device language.
@@ -162,16 +162,16 @@ namespace Assets.SampleScene
             if (language == (int) SystemLanguage.English)
             {
                 // begin -1 means a whole-text match, so the whole text is replaced.
-                if (index == -1) return english;
-                str = key.Substring(0, index) + english + key.Substring(index2);
+                if (begin == -1) return english;
+                str = text.Substring(0, begin) + english + text.Substring(end);
             }
             else
             {
                 // A non-English language missing from LanguageList leaves the text as it is.
-                var m = LanguageList.IndexOf(language);
-                if (m == -1 || m > languageList.Count) return key;
-                if (index == -1) return languageList[m];
-                str = key.Substring(0, index) + languageList[m] + key.Substring(index2);
+                var languageIndex = LanguageList.IndexOf(language);
+                if (languageIndex == -1 || languageIndex > translations.Count) return text;
+                if (begin == -1) return translations[languageIndex];
+                str = text.Substring(0, begin) + translations[languageIndex] + text.Substring(end);
             }
             return str;
         }
