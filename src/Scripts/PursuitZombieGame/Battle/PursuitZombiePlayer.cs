@@ -139,8 +139,8 @@ namespace Assets.Scripts.PursuitZombieGame.Battle
 			}
 			
 			// Every soldier ends up with a SoldierCollider, even if its prefab lacks one.
-			var light = soldier.GetComponent<SoldierCollider>();
-			if (light == null)
+			var soldierCollider = soldier.GetComponent<SoldierCollider>();
+			if (soldierCollider == null)
 			{
 				soldier.AddComponent<SoldierCollider>();
 			}
@@ -151,7 +151,7 @@ namespace Assets.Scripts.PursuitZombieGame.Battle
 		public void SetInvincible(float time = 3f)
 		{
 			Invincible = true;
-			PursuitZombieTimers.Inst.Add(time, 1, ResetInvinble);
+			PursuitZombieTimers.Inst.Add(time, 1, ResetInvincible);
 
 			if (time > 1)
 			{
@@ -164,7 +164,7 @@ namespace Assets.Scripts.PursuitZombieGame.Battle
 		
 		}
 
-		private void ResetInvinble(object param)
+		private void ResetInvincible(object param)
 		{
 			Invincible = false;
 		}
