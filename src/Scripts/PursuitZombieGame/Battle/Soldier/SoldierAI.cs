@@ -8,7 +8,7 @@ namespace Assets.Scripts.PursuitZombieGame.Battle.Soldier
 	/// </summary>
 	public class SoldierAI : MonoBehaviour
 	{
-		public const int Num = 9;
+		public const int RowSize = 9;
 
 		//-=-=-=-=-=-=-=-=-=-=-=-=-
         public Transform LeftFirePoint;
@@ -36,23 +36,23 @@ namespace Assets.Scripts.PursuitZombieGame.Battle.Soldier
 			//줄서기 가능하게
 			name += index;
 			var targetPos = Vector3.zero;
-			// Slot in a row of Num; slot 0 is centre, even slots step right, odd slots step left,
+			// Slot in a row of RowSize; slot 0 is centre, even slots step right, odd slots step left,
 			// 0.5 apart. Slot 2 gives x=1.0, slot 3 gives x=-2.0.
-			var targetIndex = index % Num;
+			var targetIndex = index % RowSize;
 			if (targetIndex != 0)
 			{
 				if (targetIndex % 2 == 0)//오른쪽이고
 				{
-					targetPos.x += Mathf.Floor(targetIndex % Num) * 0.5f;//오른쪽으로 이동
+					targetPos.x += Mathf.Floor(targetIndex % RowSize) * 0.5f;//오른쪽으로 이동
 				}
 				else//왼쪽이고
 				{
 					targetPos.x -= Mathf.Floor((targetIndex + 1) % 10) * 0.5f;//왼쪽으로 이동
 				}
 			}
-			// Each full row of Num moves one unit back, so sibling index 10 lands in row 1, slot
+			// Each full row of RowSize moves one unit back, so sibling index 10 lands in row 1, slot
 			// 1.
-			targetPos.z -= Mathf.Floor(index / (float)Num) * 1f;			//한번에 위치열을 이동 시킴
+			targetPos.z -= Mathf.Floor(index / (float)RowSize) * 1f;			//한번에 위치열을 이동 시킴
 			transform.localPosition = targetPos;
 		}
 
